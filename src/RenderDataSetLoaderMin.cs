@@ -160,6 +160,12 @@ namespace ValuePRO_Office_Word_Plugin.Common
                     var newDocToUploadPath = AutoSave(currentWordDoc, "UploadDocuments");
                     Globals.ThisAddIn.SilentSave = false;
 
+                    // A failed save gives no path, and there is nothing to upload.
+                    if (string.IsNullOrEmpty(newDocToUploadPath))
+                    {
+                        return false;
+                    }
+
                     // int.Parse throws when ReportTemplateID or ScenarioID is missing or not
                     // numeric; the exception is published. Passing !docClose is always false
                     // inside this branch.
@@ -216,8 +222,7 @@ namespace ValuePRO_Office_Word_Plugin.Common
                     pathToSave = System.IO.Path.Combine(pathToSave, newFileName);
                 }
 
-                // The path is returned even when SaveAs fails, so callers may get a path with no
-                // file behind it.
+                // A failed save returns "", so callers get no path without a file behind it.
                 newFullPathName = pathToSave + ".DOCX";
 
                 currentDocument.SaveAs(newFullPathName);
@@ -225,6 +230,7 @@ namespace ValuePRO_Office_Word_Plugin.Common
 
             catch (Exception exception)
             {
+                newFullPathName = "";
                 //Send exception
                 ExceptionPublisher.PublishEx(exception, true);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Threading;
 using Microsoft.Office.Core;
@@ -41,6 +42,14 @@ namespace Tests
         {
             File.WriteAllText(root + "render.txt", renderFile);
             return RenderDataSetLoaderMin.LoadRenderFile(root + "render.txt");
+        }
+
+        /// <summary>Clicks OK on the messages that PublishEx shows while it lives, as the user would.</summary>
+        private static IDisposable ClickOk()
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100, Enabled = true };
+            timer.Tick += (sender, e) => System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().ToList().ForEach(form => form.Close());
+            return timer;
         }
 
         [Fact]
@@ -140,6 +149,9 @@ namespace Tests
             Assert.Equal(new[] { "variable JobID=42", "property RunOpenDocument=false", "property IsReOpenDoc=false", "body" }, File.ReadAllLines(named));
             Assert.True(Guid.TryParse(Path.GetFileNameWithoutExtension(unnamed), out _));
             Assert.True(File.Exists(unnamed));
+            Directory.CreateDirectory(root + "Copies/locked.DOCX");
+            using (ClickOk())
+                Assert.Equal("", RenderDataSetLoaderMin.AutoSave(doc, "Copies", "locked"));
         }
 
         [Fact]
