@@ -154,8 +154,8 @@ namespace ValuePRO_Office_Word_Plugin.Common
 
                 if (docClose)
                 {
-                    // SilentSave is held true only around the upload save. If AutoSave throws, the
-                    // flag stays true, because the catch below does not reset it.
+                    // SilentSave is held true only around the upload save; the catch below resets
+                    // it if AutoSave throws.
                     Globals.ThisAddIn.SilentSave = true;                    
                     var newDocToUploadPath = AutoSave(currentWordDoc, "UploadDocuments");
                     Globals.ThisAddIn.SilentSave = false;
@@ -181,6 +181,7 @@ namespace ValuePRO_Office_Word_Plugin.Common
             }
             catch (Exception exception)
             {
+                Globals.ThisAddIn.SilentSave = false;
                 //Send exception
                 ExceptionPublisher.PublishEx(exception, true);
             }

@@ -129,11 +129,15 @@ namespace Tests
         }
 
         [Fact]
-        public void ExtractBookmarksSavesNothingWithoutAJobOrWhenTheDocumentStaysOpen()
+        public void ExtractBookmarksSavesNothingWithoutAJobWhenTheDocumentStaysOpenOrTheFolderFails()
         {
             Assert.False(RenderDataSetLoaderMin.ExtractBookmarks(Open("variable ScenarioID=3\n"), true));
             Assert.False(RenderDataSetLoaderMin.ExtractBookmarks(Open(JobVariables), false));
+            File.WriteAllText(root + "UploadDocuments", "");
+            using (ClickOk())
+                Assert.False(RenderDataSetLoaderMin.ExtractBookmarks(Open(JobVariables), true));
 
+            Assert.False(Globals.ThisAddIn.SilentSave);
             Assert.False(Directory.Exists(root + "UploadDocuments"));
         }
 
