@@ -52,9 +52,9 @@ namespace ValuePRO_Office_Word_Plugin.Common
             DocumentHelper.SetProperties(currentWordDoc, "SkipAllValuePROEvents", "false");
             DocumentHelper.SetProperties(currentWordDoc, "SkipAllValuePROEvents", "true");
 
-            // A non-zero SplitSpecial means the window is split, so the second pane is closed
-            // before the view is reset.
-            if ((int)Globals.ThisAddIn.Application.ActiveWindow.View.SplitSpecial != 0)
+            // A SplitSpecial other than wdPaneNone means the window is split, so the second pane is
+            // closed before the view is reset.
+            if (Globals.ThisAddIn.Application.ActiveWindow.View.SplitSpecial != WdSpecialPane.wdPaneNone)
             {
                 Globals.ThisAddIn.Application.ActiveWindow.Panes[2].Close();
             }
@@ -70,7 +70,7 @@ namespace ValuePRO_Office_Word_Plugin.Common
             {
                 Globals.ThisAddIn.Application.ActiveWindow.ActivePane.View.SeekView = WdSeekView.wdSeekCurrentPageHeader;
             }
-            if ((int)Globals.ThisAddIn.Application.ActiveWindow.View.SplitSpecial == 0)
+            if (Globals.ThisAddIn.Application.ActiveWindow.View.SplitSpecial == WdSpecialPane.wdPaneNone)
             {
                 Globals.ThisAddIn.Application.ActiveWindow.ActivePane.View.Type = WdViewType.wdPrintView;
             }
@@ -82,7 +82,7 @@ namespace ValuePRO_Office_Word_Plugin.Common
             {
                 Globals.ThisAddIn.Application.ActiveWindow.ActivePane.View.SeekView = WdSeekView.wdSeekMainDocument;
             }
-            if ((int)Globals.ThisAddIn.Application.ActiveWindow.View.SplitSpecial == 0)
+            if (Globals.ThisAddIn.Application.ActiveWindow.View.SplitSpecial == WdSpecialPane.wdPaneNone)
             {
                 Globals.ThisAddIn.Application.ActiveWindow.ActivePane.View.Type = WdViewType.wdPrintView;
             }
