@@ -97,9 +97,8 @@ namespace ValuePRO_Office_Word_Plugin.Common
         {
             try
             {
-                object obj = source.GetType().InvokeMember(name, BindingFlags.GetProperty, null,
+                return source.GetType().InvokeMember(name, BindingFlags.GetProperty, null,
                  source, parameters);
-                return obj;
             }
             catch
             {
@@ -119,11 +118,9 @@ namespace ValuePRO_Office_Word_Plugin.Common
                 try
                 {
                     dynamic customProps = currentWordDoc.CustomDocumentProperties;
-                    Type objProp = customProps.GetType();
+                    Type customPropsType = customProps.GetType();
 
-                    // Here found means "still needs adding": it starts true and becomes false once
-                    // a matching property is updated.
-                    bool found = true;
+                    bool notFound = true;
                     int count = Convert.ToInt32(GetPropertyValue(customProps, "Count"));
 
                     // The properties collection is indexed from 1, so the loop runs 1..count
@@ -131,7 +128,6 @@ namespace ValuePRO_Office_Word_Plugin.Common
                     for (int i = 1; i <= count; i++)
                     {
                         dynamic obj = GetPropertyValue(customProps, "Item", i);
-                        dynamic val = GetPropertyValue(obj, "Value");
                         string name = GetPropertyValue(obj, "Name").ToString();
 
                         if (name == propertyName)
@@ -144,17 +140,17 @@ namespace ValuePRO_Office_Word_Plugin.Common
                                 new object[] { propertyValue }
                             );
 
-                            found = false;
+                            notFound = false;
 
                             break;
                         }
                     }
 
-                    if (found)
+                    if (notFound)
                     {
                         object[] parameters = { propertyName, false,
                             Microsoft.Office.Core.MsoDocProperties.msoPropertyTypeString, propertyValue };
-                        object t = objProp.InvokeMember("Add", BindingFlags.InvokeMethod, null, customProps, parameters);
+                        customPropsType.InvokeMember("Add", BindingFlags.InvokeMethod, null, customProps, parameters);
                     }
                 }
                 catch (System.Exception exception)
