@@ -186,8 +186,7 @@ namespace ValuePRO_Office_Word_Plugin.Common
 
                         if (name == propertyName)
                         {
-                            dynamic val = obj.GetType().InvokeMember("Value", BindingFlags.GetProperty, null, obj, new object[] { });
-                            value = val.ToString();
+                            value = obj.GetType().InvokeMember("Value", BindingFlags.GetProperty, null, obj, new object[] { }).ToString();
 
                             break;
                         }
